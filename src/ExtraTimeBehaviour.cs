@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ExtraTimeBehaviour : MonoBehaviour {
+	public float	pauseTime = 10;
+	
+	void Awake () {
+		MessageSystem.AddListener<DamageData>("PlayerDeath", OnPlayerDeath);
+		MessageSystem.AddListener("PlayerReleased", OnRelease);
+		
+	}
+	
+	public void AddPowerUp (float pauseTime) {
+		this.pauseTime = pauseTime;
+	}
+	
+	void OnPlayerDeath (DamageData dData) {
+		MessageSystem.Broadcast("StopPauseTimerFor");
+		Destroy(this);
+	}
+	
+	void OnRelease () {
+		MessageSystem.Broadcast<float>("PauseTimerFor", pauseTime);
+	}
+}

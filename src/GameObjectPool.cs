@@ -1,0 +1,236 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// available is raised for each object created and lowered when Generate reuses one; poolID is the
+/// pool's index in GOPool.
+/// </summary>
+public class PoolInfo
+{
+    public int poolID;
+    public GameObject prefab;
+    public string prefabPath;
+    public GameObject folder;
+    public int available;
+    public int startAmount = 5;
+    public int increaseAmount = 5;
+    public bool isHardLimited = false;
+    public int hardLimit = 10;
+}
+
+public static class GameObjectPool
+{
+    private static GameObject root;
+    //DEFAULT VALUES
+    public static int standartStartAmount = 5;
+    public static int standartIncreaseAmount = 5;
+    public static bool standartIsHardLimited = false;
+    public static int standartHardLimit = 10;
+
+    public static List<PoolInfo> GOPool = new List<PoolInfo>();
+
+    /// <summary>
+    /// Reuses a pool with the same prefabPath under the same parent, and a null folderParent means
+    /// the shared root. prefabPath must name a GameObject in a Resources folder, since its name is
+    /// read right after loading.
+    /// </summary>
+    public static GameObjectPoolHandle SetUpPool(string prefabPath, int startAmount, int increaseAmount, bool useHardLimit, int hardLimit, Transform folderParent)
+    {
+        CheckRoot();
+        if (folderParent == null)
+        {
+            folderParent = root.transform;
+        }
+
+        for (int i = 0; i < GOPool.Count; i++)
+        {
+            if (GOPool[i].prefabPath == prefabPath && folderParent == GOPool[i].folder.transform.parent)
+            {
+                return new GameObjectPoolHandle(GOPool[i]);
+            }
+        }
+
+        PoolInfo _poo = new PoolInfo();
+        _poo.prefab = Resources.Load<GameObject>(prefabPath);
+        _poo.prefabPath = prefabPath;
+        _poo.startAmount = startAmount;
+        _poo.increaseAmount = increaseAmount;
+        _poo.isHardLimited = useHardLimit;
+        _poo.hardLimit = hardLimit;
+        _poo.folder = new GameObject(_poo.prefab.name + "Pool");
+
+
+        if (folderParent == null)
+        {
+            _poo.folder.transform.parent = root.transform;
+        }
+        else
+        {
+            _poo.folder.transform.parent = folderParent;
+        }
+        _poo.folder.transform.position = _poo.folder.transform.parent.position;
+
+        // poolID must be set before AddMoreGameObjects, which looks the pool up by it.
+        GOPool.Add(_poo);
+        _poo.poolID = GOPool.IndexOf(_poo);
+
+
+        AddMoreGameObjects(_poo);
+        return new GameObjectPoolHandle(_poo);
+    }
+    public static GameObjectPoolHandle SetUpPool(GameObject gameObject, int startAmount, int increaseAmount, bool useHardLimit, int hardLimit, Transform folderParent)
+    {
+        CheckRoot();
+        if (folderParent == null)
+        {
+            folderParent = root.transform;
+        }
+        foreach (var item in GOPool)
+        {
+            // Matching is by prefab name, so different prefabs with the same name share one pool
+            // under a given parent.
+            if (item.prefab.name == gameObject.name && folderParent == item.folder.transform.parent)
+            {
+                return new GameObjectPoolHandle(item);
+            }
+        }
+
+        PoolInfo _poo = new PoolInfo();
+        _poo.prefab = gameObject;
+        _poo.startAmount = startAmount;
+        _poo.increaseAmount = increaseAmount;
+        _poo.isHardLimited = useHardLimit;
+        _poo.hardLimit = hardLimit;
+        _poo.folder = new GameObject(_poo.prefab.name + "Pool");
+
+        if (folderParent == null)
+        {
+            _poo.folder.transform.parent = root.transform;
+        }
+        else
+        {
+            _poo.folder.transform.parent = folderParent;
+        }
+        _poo.folder.transform.position = _poo.folder.transform.parent.position;
+
+
+        GOPool.Add(_poo);
+        _poo.poolID = GOPool.IndexOf(_poo);
+
+
+        AddMoreGameObjects(_poo);
+        return new GameObjectPoolHandle(_poo);
+    }
+
+    public static GameObjectPoolHandle SetUpPool(string prefabPath)
+    {
+        return SetUpPool(prefabPath, standartStartAmount, standartIncreaseAmount, standartIsHardLimited, standartHardLimit, null);
+    }
+
+    public static GameObjectPoolHandle SetUpPool(GameObject gameObject)
+    {
+        return SetUpPool(gameObject, standartStartAmount, standartIncreaseAmount, standartIsHardLimited, standartHardLimit, null);
+    }
+
+    /// <summary>
+    /// Destroy takes effect at the end of the frame. The new folder goes under root whatever the
+    /// old parent was.
+    /// </summary>
+    public static void ClearPool(PoolInfo pool)
+    {
+        GameObject.Destroy(pool.folder);
+        pool.folder = new GameObject(pool.prefab.name + "Pool");
+        pool.folder.transform.parent = root.transform;
+    }
+
+    public static void ClearAll()
+    {
+        GOPool.Clear();
+        GameObject.Destroy(root);
+        CheckRoot();
+    }
+    /// <summary>
+    /// Forgets every pool but leaves their objects in the scene; ClearAll also destroys them with
+    /// the root.
+    /// </summary>
+    public static void CleanUp()
+    {
+        GOPool.Clear();
+    }
+
+    /// <summary>
+    /// Creates up to increaseAmount inactive copies. With a hard limit it stops once the folder
+    /// holds hardLimit children, active ones included. Returns the last copy, or null if none was
+    /// made.
+    /// </summary>
+    public static GameObject AddMoreGameObjects(PoolInfo p)
+    {
+        PoolInfo _poo = GOPool[p.poolID];
+        GameObject lastCreated = null;
+        for (int i = 0; i < _poo.increaseAmount; i++)
+        {
+            if (_poo.isHardLimited && _poo.folder.transform.childCount < _poo.hardLimit || !_poo.isHardLimited)
+            {
+                GameObject tempGo = GameObject.Instantiate(_poo.prefab) as GameObject;
+                tempGo.transform.parent = _poo.folder.transform;
+                tempGo.name = _poo.prefab.name;
+                tempGo.SetActive(false);
+                _poo.available++;
+                lastCreated = tempGo;
+            }
+        }
+        return lastCreated;
+    }
+
+    public static PoolInfo FindPoolInfo(int id)
+    {
+        foreach (PoolInfo item in GOPool)
+        {
+            if (item.poolID ==id)
+            {
+                return item;
+            }
+        }
+        return null;
+
+    }
+
+    private static void CheckRoot()
+    {
+        if (root == null)
+        {
+            root = new GameObject("GameObjectPools");
+        }
+    }
+
+}
+
+public class GameObjectPoolHandle
+{
+    PoolInfo pool;
+    public GameObjectPoolHandle(PoolInfo poolInfo)
+    {
+        this.pool = poolInfo;
+    }
+
+    /// <summary>
+    /// Any inactive child counts as free, so callers return an object by deactivating it and
+    /// leaving it under the pool folder. When none is free, the pool grows first.
+    /// </summary>
+    public GameObject Generate()
+    {
+        foreach (Transform item in pool.folder.transform)
+        {
+            if (!item.gameObject.activeSelf)
+            {
+                item.gameObject.SetActive(true);
+                pool.available--;
+                return item.gameObject;
+            }
+        }
+        GameObject newObject = GameObjectPool.AddMoreGameObjects(pool);
+        newObject.SetActive(true);
+        return newObject;
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OrbData {
+	public GameObject orb;
+	public float angle;
+}
