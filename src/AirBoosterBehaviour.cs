@@ -16,12 +16,12 @@ public class AirBoosterBehaviour : MonoBehaviour {
 		oldOxygenConsuption = astronaut.oxygenConsumption;
 		
 		oldOxygenMax = AstronautBehaviour.MAX_OXYGEN;
-		AstronautBehaviour.MAX_OXYGEN = boostedOxygen;
 	}
 	
 	public void AddPowerUp (float oxygen, GameManager gm) {
 		gameManager = gm;
 		boostedOxygen = oxygen;
+		AstronautBehaviour.MAX_OXYGEN = boostedOxygen;
 	}
 	
 	public void EndPowerup (DamageData dData) {

@@ -19,7 +19,7 @@ public class CollectableBehaviour : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		rData = new ResourceData(gameObject, item, amount, false);
+		rData = new ResourceData(gameObject, item, amount, requireCallBack);
 		
 		floater = transform.FindChild("SpriteRoot").GetComponent<ItemFloater>();
 		spriteChild = floater.transform.FindChild("ItemSprite").GetComponent<tk2dSprite>();

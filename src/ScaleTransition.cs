@@ -1,5 +1,4 @@
 using UnityEngine;
-using Beyond;
 
 public class ScaleTransition : MonoBehaviour,ITransitions {
 

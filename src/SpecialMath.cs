@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Beyond;
 
 public static class SpecialMath
 {

@@ -1,6 +1,19 @@
 using UnityEngine;
 using System;
 
+[System.Serializable]
+public struct MovementState
+{
+	public string name;
+	public Vector2 targetPosition;
+	[HideInInspector] public Vector2 currentPosition;
+	public float movementSpeed;
+	public float startDelay;
+	public bool useNextMovement;
+	public string nextMovementName;
+	public bool playOnAwake;
+}
+
 public class StateMover : MonoBehaviour 
 {
 	public MovementState[] movementStates;

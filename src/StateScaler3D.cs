@@ -1,6 +1,19 @@
 using UnityEngine;
 using System;
 
+[System.Serializable]
+public struct ScalingState3D
+{
+	public string name;
+	public float targetScale;
+	public Vector3 axis;
+	[HideInInspector] public float currentScale;
+	public float scalingSpeed;
+	public float startDelay;
+	public bool useNextScaling;
+	public string nextScalingName;
+}
+
 public class StateScaler3D : MonoBehaviour
 {
 	public string startingState;

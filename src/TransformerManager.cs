@@ -2,6 +2,42 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+public enum TransformerTypes
+{
+	MOVER,
+	RELATIVE_MOVER,
+	ROTATION,
+	COLOR,
+	TEXT
+}
+
+/*========================================================================
+ 	Transformer Manager
+========================================================================*/
+public class TransformerManager : MonoBehaviour
+{
+	[SerializeField]
+	public List<BaseTransformer> transformers = new List<BaseTransformer>();
+
+	void Awake()
+	{
+		foreach (BaseTransformer transformer in this.transformers)
+			transformer.Init(this);
+	}
+
+	/// <summary>
+	/// Plays every transformer of that state name; their coroutines run on this manager.
+	/// </summary>
+	public void PlayTransform(string stateName)
+	{
+		foreach (BaseTransformer transformer in this.transformers)
+		{
+			if (transformer.stateName == stateName)
+				transformer.Play();
+		}
+	}
+}
+
 /*========================================================================
  	Base Transformer
 ========================================================================*/

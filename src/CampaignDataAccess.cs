@@ -1,0 +1,3 @@
+public static class CampaignDataAccess {
+	public static int Level { get; set; }
+}

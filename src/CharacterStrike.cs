@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CharacterStrike : MonoBehaviour {
+	public bool IsStriking { get; set; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GUIBehaviour : MonoBehaviour {
+	public GameManager gameManager;
+}

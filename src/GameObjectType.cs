@@ -1,0 +1,4 @@
+public enum GameObjectType {
+	ITEM,
+	THROWABLE
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HUDBehaviour : MonoBehaviour {
+	public tk2dTextMesh oxygenBoostText;
+	public tk2dTextMesh plotniumBoostText;
+}

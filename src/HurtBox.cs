@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HurtBox : MonoBehaviour {
+	public event System.Action<DamageData> hurtEvent;
+	
+	public void ProcessDamage (DamageData dData) {
+		if (hurtEvent != null)
+			hurtEvent(dData);
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LockBehaviour : MonoBehaviour {
+	public bool isLocked = true;
+}

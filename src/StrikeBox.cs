@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StrikeBox : MonoBehaviour {
+	public int damage;
+	public float strikeForce;
+}

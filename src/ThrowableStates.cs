@@ -1,0 +1,5 @@
+public enum ThrowableStates {
+	IDLE,
+	CARRIED,
+	THROWN
+}
