@@ -15,6 +15,7 @@ public abstract class Host
     {
         Engine.Reset();
         MessageSystem.CleanUp();
+        GameObjectPool.CleanUp();
     }
 
     protected static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0)
