@@ -75,7 +75,7 @@ public static class GameObjectPool
         _poo.poolID = GOPool.IndexOf(_poo);
 
 
-        AddMoreGameObjects(_poo);
+        AddMoreGameObjects(_poo, _poo.startAmount);
         return new GameObjectPoolHandle(_poo);
     }
     public static GameObjectPoolHandle SetUpPool(GameObject gameObject, int startAmount, int increaseAmount, bool useHardLimit, int hardLimit, Transform folderParent)
@@ -118,7 +118,7 @@ public static class GameObjectPool
         _poo.poolID = GOPool.IndexOf(_poo);
 
 
-        AddMoreGameObjects(_poo);
+        AddMoreGameObjects(_poo, _poo.startAmount);
         return new GameObjectPoolHandle(_poo);
     }
 
@@ -159,15 +159,15 @@ public static class GameObjectPool
     }
 
     /// <summary>
-    /// Creates up to increaseAmount inactive copies. With a hard limit it stops once the folder
+    /// Creates up to amount inactive copies. With a hard limit it stops once the folder
     /// holds hardLimit children, active ones included. Returns the last copy, or null if none was
     /// made.
     /// </summary>
-    public static GameObject AddMoreGameObjects(PoolInfo p)
+    public static GameObject AddMoreGameObjects(PoolInfo p, int amount)
     {
         PoolInfo _poo = GOPool[p.poolID];
         GameObject lastCreated = null;
-        for (int i = 0; i < _poo.increaseAmount; i++)
+        for (int i = 0; i < amount; i++)
         {
             if (_poo.isHardLimited && _poo.folder.transform.childCount < _poo.hardLimit || !_poo.isHardLimited)
             {
@@ -228,7 +228,7 @@ public class GameObjectPoolHandle
                 return item.gameObject;
             }
         }
-        GameObject newObject = GameObjectPool.AddMoreGameObjects(pool);
+        GameObject newObject = GameObjectPool.AddMoreGameObjects(pool, pool.increaseAmount);
         newObject.SetActive(true);
         return newObject;
 

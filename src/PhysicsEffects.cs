@@ -30,11 +30,11 @@ public static class PhysicsEffects
 		foreach(Rigidbody rb in rigidBodies){
 			if(rb != null){
 				Vector3 distance = rb.position - position;
+				float finalMultiplier = (1f - (distance.sqrMagnitude / expResSq));
 				// A zero offset has no direction to normalise, so the body's up is used.
 				if(distance == Vector3.zero){
 					distance = rb.transform.up;
 				}
-				float finalMultiplier = (1f - (distance.sqrMagnitude / expResSq));
 				rb.AddForce(distance.normalized * (force * finalMultiplier), ForceMode.VelocityChange);
 			}
 		}
@@ -65,10 +65,10 @@ public static class PhysicsEffects
 		foreach(Rigidbody rb in rigidBodies){
 			if(rb != null){
 				Vector3 distance = rb.position - position;
+				float finalMultiplier = (1f - (distance.sqrMagnitude / expResSq));
 				if(distance == Vector3.zero){
 					distance = rb.transform.up;
 				}
-				float finalMultiplier = (1f - (distance.sqrMagnitude / expResSq));
 				rb.AddForce(distance.normalized * (force * finalMultiplier), ForceMode.VelocityChange);
 			}
 		}
