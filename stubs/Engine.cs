@@ -261,7 +261,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.gameObject.name + "' is inactive!");
                 return null;
             }
             Coroutine c = new Coroutine { owner = owner, routine = routine };
@@ -450,6 +450,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
 
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        internal static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 }

@@ -24,7 +24,7 @@ public class HelperTests : Host
         Transform folder = GameObject.Find("GameObjectPools").transform.FindChild("SparkPool");
         Assert.Equal(3, folder.childCount);
         Assert.Equal(0, Active(folder));
-        Assert.Equal("Spark", folder.GetChild(0).name);
+        Assert.Equal("Spark", folder.GetChild(0).gameObject.name);
         GameObjectPool.SetUpPool("Prefabs/Effects/Spark").Generate();
         GameObjectPool.SetUpPool(Resources.Load<GameObject>("Prefabs/Effects/Spark")).Generate();
         Assert.Equal(2, Active(folder));

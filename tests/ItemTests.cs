@@ -182,7 +182,7 @@ public class ItemTests : Host
         Assert.Single(explosions);
         GameObject explosion = GameObject.Find("BarrelExplosion");
         Assert.Equal(new Vector3(5, 6, 0), explosion.transform.position);
-        Assert.Equal("BarrelExplosionPool", explosion.transform.parent.name);
+        Assert.Equal("BarrelExplosionPool", explosion.transform.parent.gameObject.name);
         Engine.Frame(0.01f);
         Assert.True(barrels[0] == null && barrels[1] != null);
         barrels[1].SendMessage("StrikeOccurred", new DamageResult { didDamage = true });

@@ -57,8 +57,8 @@ public class TimerTests : Host
     {
         int fired = 0;
         ETimer timer = ETimer.GetETimer(0.5f, false, () => fired++);
-        Assert.Equal("Timers", timer.transform.parent.name);
-        Assert.Equal("Timer", timer.name);
+        Assert.Equal("Timers", timer.transform.parent.gameObject.name);
+        Assert.Equal("Timer", timer.gameObject.name);
         Engine.Run(1f);
         Assert.Equal(0, fired);
         timer.StartTimer();
