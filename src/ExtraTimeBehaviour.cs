@@ -14,6 +14,8 @@ public class ExtraTimeBehaviour : MonoBehaviour {
 	}
 	
 	void OnPlayerDeath (DamageData dData) {
+		MessageSystem.RemoveListener<DamageData>("PlayerDeath", OnPlayerDeath);
+		MessageSystem.RemoveListener("PlayerReleased", OnRelease);
 		MessageSystem.Broadcast("StopPauseTimerFor");
 		Destroy(this);
 	}

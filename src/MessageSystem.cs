@@ -48,7 +48,7 @@ public static class MessageSystem
         Add(eventType, handler);
     }
 
-    public static void RemoveListener<T>(string eventType, Callback<T> handler)
+    private static void Remove(string eventType, Delegate handler)
     {
         string key = Key(eventType, handler.GetType());
         Delegate listeners;
@@ -56,6 +56,16 @@ public static class MessageSystem
         {
             eventTable[key] = Delegate.Remove(listeners, handler);
         }
+    }
+
+    public static void RemoveListener(string eventType, Callback handler)
+    {
+        Remove(eventType, handler);
+    }
+
+    public static void RemoveListener<T>(string eventType, Callback<T> handler)
+    {
+        Remove(eventType, handler);
     }
 
     /// <summary>

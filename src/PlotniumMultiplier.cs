@@ -33,6 +33,7 @@ public class PlotniumMultiplier : MonoBehaviour {
 	
 	public void EndPowerup(DamageData dData){
 		MessageSystem.RemoveListener<DamageData>("PlayerDeath", new Callback<DamageData>(EndPowerup) );
+		astronaut.onAstronautGotItem -= GotItem;
 		gameManager.hudBehaviour.plotniumBoostText.text = string.Empty;
 		Destroy(this);
 	}

@@ -56,6 +56,10 @@ public class PowerupTests : Host
         Death();
         Assert.Single(stops);
         Assert.Null(player.GetComponent<ExtraTimeBehaviour>());
+        MessageSystem.Broadcast("PlayerReleased");
+        Death();
+        Assert.Single(pauses);
+        Assert.Single(stops);
     }
 
     [Fact]
@@ -92,9 +96,13 @@ public class PowerupTests : Host
             player.SendMessage("TakeItem", plotnium);
         }
         Assert.InRange(added.Count, 61, 141);
+        multiplier.AddPowerUp(1, gameManager);
         Death();
         Assert.Equal("", gameManager.hudBehaviour.plotniumBoostText.text);
         Assert.Null(player.GetComponent<PlotniumMultiplier>());
+        int before = added.Count;
+        player.SendMessage("TakeItem", plotnium);
+        Assert.Equal(before, added.Count);
     }
 
     [Fact]
