@@ -21,9 +21,14 @@ public static class FileUtilities
         // failures surface as exceptions.
         FileStream stream = File.Create(absolutePath);
 
-        serializer.Serialize(stream, obj);
-
-        stream.Close();
+        try
+        {
+            serializer.Serialize(stream, obj);
+        }
+        finally
+        {
+            stream.Close();
+        }
 
         return true;
     }
@@ -41,9 +46,14 @@ public static class FileUtilities
         {
             FileStream stream = File.Open(absolutePath, FileMode.Open);
             XmlSerializer serializer = new XmlSerializer(typeof(T));
-            obj = (T)serializer.Deserialize(stream);
-
-            stream.Close();
+            try
+            {
+                obj = (T)serializer.Deserialize(stream);
+            }
+            finally
+            {
+                stream.Close();
+            }
 
             return true;
         }

@@ -70,7 +70,6 @@ public static class GameObjectPool
         }
         _poo.folder.transform.position = _poo.folder.transform.parent.position;
 
-        // poolID must be set before AddMoreGameObjects, which looks the pool up by it.
         GOPool.Add(_poo);
         _poo.poolID = GOPool.IndexOf(_poo);
 
@@ -147,6 +146,7 @@ public static class GameObjectPool
     {
         GOPool.Clear();
         GameObject.Destroy(root);
+        root = null;
         CheckRoot();
     }
     /// <summary>
@@ -165,7 +165,7 @@ public static class GameObjectPool
     /// </summary>
     public static GameObject AddMoreGameObjects(PoolInfo p, int amount)
     {
-        PoolInfo _poo = GOPool[p.poolID];
+        PoolInfo _poo = p;
         GameObject lastCreated = null;
         for (int i = 0; i < amount; i++)
         {
@@ -215,7 +215,8 @@ public class GameObjectPoolHandle
 
     /// <summary>
     /// Any inactive child counts as free, so callers return an object by deactivating it and
-    /// leaving it under the pool folder. When none is free, the pool grows first.
+    /// leaving it under the pool folder. When none is free, the pool grows first; a full
+    /// hard-limited pool gives null.
     /// </summary>
     public GameObject Generate()
     {
@@ -229,7 +230,10 @@ public class GameObjectPoolHandle
             }
         }
         GameObject newObject = GameObjectPool.AddMoreGameObjects(pool, pool.increaseAmount);
-        newObject.SetActive(true);
+        if (newObject != null)
+        {
+            newObject.SetActive(true);
+        }
         return newObject;
 
     }

@@ -31,8 +31,8 @@ public static class MooreNeighbor
         // The matrix is indexed [row, column], i.e. [y, x]. Any value >= 1 counts as solid.
         int height = matrix.GetLength(0);
         int width = matrix.GetLength(1);
-        // Despite its name, this holds whether the previous cell in scan order was solid. It is
-        // not reset between columns.
+        // Despite its name, this holds whether the previous cell in the column was solid. It is
+        // reset at the top of each column, where the cell above is outside the grid.
         bool wasEmpty = false;
         if (matrix[0, 0] >= 1)
         {
@@ -42,6 +42,7 @@ public static class MooreNeighbor
         // empty one, and only if that cell is not already on a traced border.
         for (int x = 0; x < width; x++)
         {
+            wasEmpty = false;
             for (int y = 0; y < height; y++)
             {
                 if (matrix[y, x] >= 1)
@@ -82,6 +83,7 @@ public static class MooreNeighbor
         }
         for (int x = 0; x < imageWidth; x++)
         {
+            wasEmpty = false;
             for (int y = 0; y < imageHeight; y++)
             {
                 int index = x + (y * imageWidth);

@@ -59,7 +59,8 @@ public class MoveTransition : MonoBehaviour, ITransitions
 	
 	public void InstantHide()
 	{
-		if(!isHidden)
+		// Also stops an unhide in progress.
+		if(!isHidden || !hide)
 		{
 			hide = true;
 			isHidden = true;
@@ -101,7 +102,8 @@ public class MoveTransition : MonoBehaviour, ITransitions
 	
 	public void InstantUnhide()
 	{
-		if(isHidden == true){
+		// Also stops a hide in progress.
+		if(isHidden == true || hide == true){
 			hide = false;
 			isHidden = false;
 			transitionFinished = true;

@@ -47,23 +47,26 @@ public class PopupBehaviour : MonoBehaviour
 
 	public void OnOkPressed()
 	{
-		if(Instance.onChoiseDone != null){
-			Instance.onChoiseDone(true);
-		}
-		// Cleared after invoking, so each callback fires only once.
+		// Cleared and hidden before invoking, so each callback fires only once and a popup that
+		// a callback opens stays.
+		System.Action<bool> choiseDone = Instance.onChoiseDone;
 		Instance.onChoiseDone = null; //Remove after use
 		
 		Instance.popup.SetActive(false);
+		if(choiseDone != null){
+			choiseDone(true);
+		}
 	}
 
 	public void OnCancelPressed()
 	{
-		if(Instance.onChoiseDone != null){
-			Instance.onChoiseDone(false);
-		}
+		System.Action<bool> choiseDone = Instance.onChoiseDone;
 		Instance.onChoiseDone = null; //Remove after use
 		
 		Instance.popup.SetActive(false);
+		if(choiseDone != null){
+			choiseDone(false);
+		}
 	}
 
 }

@@ -19,6 +19,7 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 	
 	bool inVehicle = false;
 	bool initialized = false;
+	bool baseSaved = false;
 	
 	public AudioClip fireSound;
 	AudioSource audioSource;
@@ -107,8 +108,12 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 	public override void AddPowerup(ResourceData rdata){
 		shots = MAX_SHOTS;
 		
-		damageAmount = strikeBoxLeft.damage;
-		strikeForceAmount = strikeBoxLeft.strikeForce;
+		// Saved once, so adding the powerup again while it is active keeps the normal damage.
+		if (!baseSaved){
+			damageAmount = strikeBoxLeft.damage;
+			strikeForceAmount = strikeBoxLeft.strikeForce;
+			baseSaved = true;
+		}
 		
 		strikeBoxLeft.damage = 1000;
 		strikeBoxLeft.strikeForce = 10;
@@ -123,8 +128,11 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 		shots = MAX_SHOTS;
 		
 		if (initialized){
-			damageAmount = strikeBoxLeft.damage;
-			strikeForceAmount = strikeBoxLeft.strikeForce;
+			if (!baseSaved){
+				damageAmount = strikeBoxLeft.damage;
+				strikeForceAmount = strikeBoxLeft.strikeForce;
+				baseSaved = true;
+			}
 			
 			strikeBoxLeft.damage = 1000;
 			strikeBoxLeft.strikeForce = 10;

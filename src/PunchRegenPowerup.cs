@@ -23,6 +23,7 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 	
 	bool inVehicle = false;
 	bool initialized = false;
+	bool baseSaved = false;
 	
 	public AudioClip fireSound;
 	AudioSource audioSource;
@@ -131,8 +132,12 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 	public override void AddPowerup(ResourceData rdata){
 		shots = MAX_SHOTS;
 		
-		damageAmount = strikeBoxLeft.damage;
-		strikeForceAmount = strikeBoxLeft.strikeForce;
+		// Saved once, so adding the powerup again while it is active keeps the normal damage.
+		if (!baseSaved){
+			damageAmount = strikeBoxLeft.damage;
+			strikeForceAmount = strikeBoxLeft.strikeForce;
+			baseSaved = true;
+		}
 		
 		strikeBoxLeft.damage = 1000;
 		strikeBoxLeft.strikeForce = 10;
@@ -149,8 +154,11 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 		shots = MAX_SHOTS;
 		
 		if (initialized){
-			damageAmount = strikeBoxLeft.damage;
-			strikeForceAmount = strikeBoxLeft.strikeForce;
+			if (!baseSaved){
+				damageAmount = strikeBoxLeft.damage;
+				strikeForceAmount = strikeBoxLeft.strikeForce;
+				baseSaved = true;
+			}
 			
 			strikeBoxLeft.damage = 1000;
 			strikeBoxLeft.strikeForce = 10;
@@ -175,6 +183,7 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 		strikeBoxRight.strikeForce = strikeForceAmount;
 		
 		powerupAnimation.GetComponent<PowerupEffectScaler>().EndEffect(true);
+		Destroy(recharge.transform.parent.gameObject);
 			
 		Destroy (this);
 	}

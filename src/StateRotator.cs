@@ -133,6 +133,7 @@ public class StateRotator : MonoBehaviour
 				this.currentState = state;
 				this.rotTime = 0f;
 				this.startTimer = 0f;
+				this.isRotating = false;
 				transform.localRotation = Quaternion.Euler(0f,0f,currentState.targetAngle);
 				currentState.currentAngle = currentState.targetAngle;
 			}

@@ -123,6 +123,7 @@ public class StateRotator3D : MonoBehaviour
 				this.currentState = state;
 				this.rotTime = 0f;
 				this.startTimer = 0f;
+				this.isRotating = false;
 				this.ApplyRotation(currentState.targetAngle);
 				currentState.currentAngle = currentState.targetAngle;
 			}

@@ -120,6 +120,7 @@ public class StateScaler3D : MonoBehaviour
 				this.currentState = state;
 				this.scaleTime = 0f;
 				this.startTimer = 0f;
+				this.isScaling = false;
 				ApplyScaling(currentState.targetScale);
 				currentState.currentScale = currentState.targetScale;
 			}

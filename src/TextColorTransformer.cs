@@ -63,7 +63,7 @@ public class TextColorTransformer : BaseTransformer
 			yield return new WaitForSeconds(this.beginDelay);
 		
 		// lerp our value
-		float amount = 0;
+		float amount = this.speed == 0 ? 1 : 0;
 		while (amount < 1)
 		{
 			amount += this.speed * Time.deltaTime;

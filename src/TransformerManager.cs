@@ -175,7 +175,7 @@ public class MoveTransformer : BaseTransformer
 			yield return new WaitForSeconds(this.beginDelay);
 		
 		// lerp our value
-		float amount = 0;
+		float amount = this.speed == 0 ? 1 : 0;
 		while (amount < 1)
 		{
 			amount += this.speed * Time.deltaTime;
@@ -215,7 +215,7 @@ public class MoveTransformer : BaseTransformer
 			yield return new WaitForSeconds(this.beginDelay);
 		
 		// lerp our value
-		float amount = 0;
+		float amount = this.speed == 0 ? 1 : 0;
 		while (amount < 1)
 		{
 			amount += this.speed * Time.deltaTime;
@@ -343,7 +343,7 @@ public class RelativeMoveTransformer : BaseTransformer
 			yield return new WaitForSeconds(this.beginDelay);
 		
 		// lerp our value
-		float amount = 0;
+		float amount = this.speed == 0 ? 1 : 0;
 		while (amount < 1)
 		{
 			amount += this.speed * Time.deltaTime;
@@ -384,7 +384,7 @@ public class RelativeMoveTransformer : BaseTransformer
 			yield return new WaitForSeconds(this.beginDelay);
 		
 		// lerp our value
-		float amount = 0;
+		float amount = this.speed == 0 ? 1 : 0;
 		while (amount < 1)
 		{
 			amount += this.speed * Time.deltaTime;
@@ -536,7 +536,7 @@ public class RotationTransformer : BaseTransformer
 			amount.y += speed.y * Time.deltaTime;
 			amount.z += speed.z * Time.deltaTime;
 			
-			Vector3 rot = Vector3.zero;
+			Vector3 rot = owner.transform.eulerAngles;
 			
 			switch(this.rotationType)
 			{

@@ -50,10 +50,12 @@ public class GuiTests : Host
         popup.OnOkPressed();
         Assert.Equal(new[] { false }, answers);
         Assert.False(popup.popup.activeSelf);
-        PopupBehaviour.Popup(answers.Add);
+        PopupBehaviour.Popup(ok => { answers.Add(ok); PopupBehaviour.Popup(answers.Add); });
         Assert.Equal("Something Happened", popup.body.text);
         popup.OnOkPressed();
-        Assert.Equal(new[] { false, true }, answers);
+        Assert.True(popup.popup.activeSelf);
+        popup.OnCancelPressed();
+        Assert.Equal(new[] { false, true, false }, answers);
     }
 
     static GameObject Wobbler(string name, GameObject parent, List<float> wobbles)

@@ -42,7 +42,7 @@ public class HelperTests : Host
         handle.Generate();
         handle.Generate();
         Assert.Equal(6, folder.childCount);
-        Assert.Throws<NullReferenceException>(() => handle.Generate());
+        Assert.Null(handle.Generate());
         Assert.Equal(6, Active(folder));
 
         GameObjectPool.ClearPool(GameObjectPool.FindPoolInfo(0));
@@ -54,9 +54,11 @@ public class HelperTests : Host
         Assert.NotNull(GameObject.Find("SmokePool"));
         GameObjectPool.SetUpPool("Prefabs/Effects/Spark");
         GameObjectPool.ClearAll();
-        Engine.Frame(0.01f);
         Assert.Empty(GameObjectPool.GOPool);
+        GameObjectPool.SetUpPool("Prefabs/Effects/Spark");
+        Engine.Frame(0.01f);
         Assert.Null(GameObject.Find("SmokePool"));
+        Assert.Equal(5, GameObject.Find("GameObjectPools").transform.FindChild("SparkPool").childCount);
     }
 
     [Fact]
@@ -102,11 +104,14 @@ public class HelperTests : Host
         Assert.Equal(2, borders.Count);
         Assert.Equal(new[] { new Vector2(1, 1), new Vector2(1, 2), new Vector2(2, 2), new Vector2(2, 1) }, borders[0]);
         Assert.Equal(new[] { new Vector2(4, 4) }, borders[1]);
+        float[,] edges = new float[3, 3];
+        edges[0, 0] = edges[2, 1] = edges[0, 2] = 1;
+        Assert.Equal(3, MooreNeighbor.FindBorders(edges).Count);
 
         Color[] pixels = new Color[16];
-        pixels[5] = pixels[6] = pixels[9] = pixels[10] = Color.white;
+        pixels[0] = pixels[5] = pixels[6] = pixels[9] = pixels[10] = Color.white;
         Assert.Same(pixels, MooreNeighbor.TestStart(pixels, 4, 4, Color.white));
-        Assert.Equal(new[] { Color.grey, Color.grey, Color.white, Color.white }, new[] { pixels[5], pixels[6], pixels[9], pixels[10] });
+        Assert.Equal(new[] { Color.grey, Color.grey, Color.grey, Color.white, Color.white }, new[] { pixels[0], pixels[5], pixels[6], pixels[9], pixels[10] });
     }
 
     [Fact]

@@ -94,6 +94,15 @@ public class MotionTests : Host
         move.Unhide(0.2f);
         Engine.Run(0.25f);
         Assert.Equal("unhidden", events[2]);
+        move.Hide();
+        move.InstantUnhide();
+        Engine.Run(0.6f);
+        Assert.Equal(2, move.transform.localPosition.y);
+        move.InstantHide();
+        move.Unhide();
+        move.InstantHide();
+        Engine.Run(0.6f);
+        Assert.Equal(12, move.transform.localPosition.y);
 
         MoveTransition hidden = Inactive<MoveTransition>("Hidden");
         hidden.startHidden = true;
@@ -172,6 +181,13 @@ public class MotionTests : Host
         Assert.Equal(90, rotator.transform.eulerAngles.z, 3);
         rotator.InstantChangeRotationState("Closed");
         Assert.Equal(0, rotator.transform.eulerAngles.z, 3);
+        List<string> ended = new List<string>();
+        rotator.OnStateEnd = ended.Add;
+        rotator.ChangeRotationState("Open");
+        Engine.Run(0.1f);
+        rotator.InstantChangeRotationState("Closed");
+        Engine.Run(0.6f);
+        Assert.Empty(ended);
 
         StateRotator3D rotator3D = Make("Wheel").AddComponent<StateRotator3D>();
         rotator3D.rotationStates = new[]
@@ -179,7 +195,6 @@ public class MotionTests : Host
             new RotationState3D { name = "Turn", targetAngle = 90, axis = new Vector3(0, 1, 0), rotationSpeed = 2, useNextRotation = true, nextRotationName = "Tilt" },
             new RotationState3D { name = "Tilt", targetAngle = 45, axis = new Vector3(0, 0, 1), rotationSpeed = 2, startDelay = 0.2f },
         };
-        List<string> ended = new List<string>();
         rotator3D.OnStateEnd += ended.Add;
         rotator3D.ChangeRotationState("Turn");
         Engine.Run(0.6f);
@@ -188,6 +203,10 @@ public class MotionTests : Host
         Vector3 angles = rotator3D.transform.eulerAngles;
         Assert.Equal(90, angles.y, 2);
         Assert.Equal(45, angles.z, 2);
+        rotator3D.ChangeRotationState("Turn");
+        Engine.Run(0.1f);
+        rotator3D.InstantChangeRotationState("Tilt");
+        Engine.Run(0.8f);
         Assert.Equal(new[] { "Turn", "Tilt" }, ended);
     }
 
@@ -214,6 +233,7 @@ public class MotionTests : Host
     public void TransformerManagerPlaysAndChainsItsTransformers()
     {
         GameObject go = Make("Button");
+        go.transform.eulerAngles = new Vector3(0, 30, 0);
         go.SetActive(false);
         TransformerManager manager = go.AddComponent<TransformerManager>();
         tk2dSprite sprite = go.AddComponent<tk2dSprite>();
@@ -228,7 +248,7 @@ public class MotionTests : Host
         Assert.Equal(new Vector3(2, 0, 0), go.transform.localPosition);
         Assert.Equal(1, done);
         Engine.Run(0.55f);
-        Assert.Equal(90, go.transform.eulerAngles.z, 2);
+        Assert.Equal(new Vector3(0, 30, 90), go.transform.eulerAngles);
         Engine.Run(0.55f);
         Assert.Equal(Color.red, sprite.color);
         Assert.Equal(Color.blue, text.color);

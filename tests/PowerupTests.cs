@@ -139,6 +139,7 @@ public class PowerupTests : Host
     {
         PowerupProjectileBehaviour powerup = player.AddComponent<PowerupProjectileBehaviour>();
         powerup.AddPowerup(new ResourceData());
+        powerup.AddPowerup(new ResourceData());
         Assert.Equal(new[] { 1000, 1000 }, new[] { left.damage, right.damage });
         Assert.Equal(10, right.strikeForce);
         player.GetComponent<Rigidbody>().velocity = new Vector3(2, 0, 0);
@@ -183,6 +184,7 @@ public class PowerupTests : Host
         Assert.Equal(3, powerup.Shots);
         Assert.Equal(new[] { 1000, 1000 }, new[] { left.damage, right.damage });
         Assert.False(recharge.isPlaying);
+        powerup.AddPowerup(new ResourceData());
         Death();
         Assert.Equal(1, left.damage);
     }
