@@ -171,7 +171,7 @@ public static class GameObjectPool
         {
             if (_poo.isHardLimited && _poo.folder.transform.childCount < _poo.hardLimit || !_poo.isHardLimited)
             {
-                GameObject tempGo = GameObject.Instantiate(_poo.prefab) as GameObject;
+                GameObject tempGo = GameObject.Instantiate(_poo.prefab);
                 tempGo.transform.parent = _poo.folder.transform;
                 tempGo.name = _poo.prefab.name;
                 tempGo.SetActive(false);

@@ -82,7 +82,7 @@ public class KeySpawner : MonoBehaviour {
 		isSpawning = false;
 		overlapAnimator.AnimationCompleted = null;	
 		
-		GameObject spawnedObject = (GameObject) Instantiate(spawnObject);
+		GameObject spawnedObject = Instantiate(spawnObject);
 		spawnedObject.transform.position = spawnPoint.position;
 		spawnedObject.transform.rotation = transform.rotation;
 		

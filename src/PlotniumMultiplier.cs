@@ -28,7 +28,7 @@ public class PlotniumMultiplier : MonoBehaviour {
 	
 	public void AddPowerUp(int newCap, GameManager gm){
 		gameManager = gm;
-		cap = (float) newCap;
+		cap = newCap;
 	}
 	
 	public void EndPowerup(DamageData dData){

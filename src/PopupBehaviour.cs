@@ -9,7 +9,7 @@ public class PopupBehaviour : MonoBehaviour
 				// Created lazily from the Resources prefab, with the root left inactive. If the
 				// scene unloads it, the destroyed object compares equal to null and a fresh one is
 				// made.
-				instance = ((GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/GUI/Popup"))).GetComponent<PopupBehaviour>();
+				instance = Instantiate(Resources.Load<GameObject>("Prefabs/GUI/Popup")).GetComponent<PopupBehaviour>();
 				instance.gameObject.SetActive(false);
 			}
 			return instance;

@@ -35,7 +35,7 @@ public class PowerupBehaviour : MonoBehaviour {
 		strikeBoxLeft = transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
 		strikeBoxRight = transform.FindChild("RightStrikeBox").GetComponent<StrikeBox>();
 		
-		powerupAnimation = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
+		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
 		Vector3 animPos = powerupAnimation.transform.position;
 		animPos += transform.position;
@@ -60,7 +60,7 @@ public class PowerupBehaviour : MonoBehaviour {
 		strikeBoxRight.strikeForce -= strikeForceAmount;
 		
 		damageAmount += rdata.amount;
-		strikeForceAmount += (float) rdata.amount;
+		strikeForceAmount += rdata.amount;
 		
 		strikeBoxLeft.damage += damageAmount;
 		strikeBoxLeft.strikeForce += strikeForceAmount;

@@ -38,7 +38,7 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 		strikeBoxLeft = transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
 		strikeBoxRight = transform.FindChild("RightStrikeBox").GetComponent<StrikeBox>();
 		
-		powerupAnimation = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
+		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
 		Vector3 animPos = powerupAnimation.transform.position;
 		animPos += transform.position;
@@ -71,7 +71,7 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 	}
 	
 	public override void Fire(float direction){
-		GameObject bullet = bullets.Generate() as GameObject;
+		GameObject bullet = bullets.Generate();
 		bullet.transform.position = transform.position;
 		
 		Vector3 astroVel = astronaut.GetComponent<CharacterMotor4>().RelativeVelocity;

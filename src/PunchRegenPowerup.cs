@@ -42,14 +42,14 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 		strikeBoxLeft = transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
 		strikeBoxRight = transform.FindChild("RightStrikeBox").GetComponent<StrikeBox>();
 		
-		powerupAnimation = (GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
+		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
 		Vector3 animPos = powerupAnimation.transform.position;
 		powerupAnimation.transform.parent = transform;
 		powerupAnimation.transform.localPosition = Vector3.zero;
 		powerupAnimation.transform.localPosition += animPos;
 		
-		recharge = ((GameObject) Instantiate(Resources.Load<GameObject>("Prefabs/Effects/FistRecharge"))).transform.GetChild(0).GetComponent<ParticleSystem>();
+		recharge = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/FistRecharge")).transform.GetChild(0).GetComponent<ParticleSystem>();
 		recharge.transform.parent.parent = transform;
 		recharge.transform.parent.localPosition = Vector3.zero;
 		recharge.transform.parent.localRotation = Quaternion.identity;
@@ -94,7 +94,7 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 	
 	public override void Fire(float direction){
 		if (shots > 0){
-			GameObject bullet = bullets.Generate() as GameObject;
+			GameObject bullet = bullets.Generate();
 			bullet.transform.position = transform.position;
 			
 			Vector3 astroVel = astronaut.GetComponent<CharacterMotor4>().RelativeVelocity;
