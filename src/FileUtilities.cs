@@ -73,11 +73,9 @@ public static class FileUtilities
     /// <param name="obj">Deserialized object</param>
     public static bool XmlResourceReader<T>(string resourcePath, out T obj)
     {
-        TextAsset _xml = null;
-
         // resourcePath is relative to a Resources folder and has no file extension; a missing
         // asset or a non-text asset yields false.
-        _xml = Resources.Load(resourcePath, typeof(TextAsset)) as TextAsset;
+        TextAsset _xml = Resources.Load(resourcePath, typeof(TextAsset)) as TextAsset;
 
         if (_xml != null)
         {   

@@ -85,8 +85,7 @@ public static class Filters
             downRight = matrix[y - 1, x + 1] * weight;
         }
 
-        float value = upLeft + down + upRight + left + (matrix[y, x] * weight) + right + downLeft + up + downRight;
-        return value;
+        return upLeft + down + upRight + left + (matrix[y, x] * weight) + right + downLeft + up + downRight;
     }
 
     /// <summary>

@@ -163,19 +163,18 @@ public static class GameObjectPool
     /// holds hardLimit children, active ones included. Returns the last copy, or null if none was
     /// made.
     /// </summary>
-    public static GameObject AddMoreGameObjects(PoolInfo p, int amount)
+    public static GameObject AddMoreGameObjects(PoolInfo pool, int amount)
     {
-        PoolInfo _poo = p;
         GameObject lastCreated = null;
         for (int i = 0; i < amount; i++)
         {
-            if (_poo.isHardLimited && _poo.folder.transform.childCount < _poo.hardLimit || !_poo.isHardLimited)
+            if (pool.isHardLimited && pool.folder.transform.childCount < pool.hardLimit || !pool.isHardLimited)
             {
-                GameObject tempGo = GameObject.Instantiate(_poo.prefab);
-                tempGo.transform.parent = _poo.folder.transform;
-                tempGo.name = _poo.prefab.name;
+                GameObject tempGo = GameObject.Instantiate(pool.prefab);
+                tempGo.transform.parent = pool.folder.transform;
+                tempGo.name = pool.prefab.name;
                 tempGo.SetActive(false);
-                _poo.available++;
+                pool.available++;
                 lastCreated = tempGo;
             }
         }

@@ -63,11 +63,9 @@ public static class NoiseHelper
 
     public static float SampleLooping1DSimplexSmoothed(float x, float sampleLength, float xyOffset)
     {
-        float noise = 0;
-
         // Only the first coordinate is shifted. The weights sum to 1.25, so the clamp below can
         // trim peaks.
-        noise = 0.5f * SimplexNoise.SeamlessNoise(x, x, sampleLength, sampleLength, xyOffset) +
+        float noise = 0.5f * SimplexNoise.SeamlessNoise(x, x, sampleLength, sampleLength, xyOffset) +
                 0.25f * SimplexNoise.SeamlessNoise(x - 1, x, sampleLength, sampleLength, xyOffset) +
                 0.125f * SimplexNoise.SeamlessNoise(x - 2, x, sampleLength, sampleLength, xyOffset) +
                 0.25f * SimplexNoise.SeamlessNoise(x + 1, x, sampleLength, sampleLength, xyOffset) +
@@ -103,7 +101,7 @@ public static class NoiseHelper
         float s = 3.0f * Sample2DSimplex(x, y, 1.97f, 0.65f, 1.0f, octaves);
         s = Mathf.Abs(s);
         s = Mathf.Clamp(s, 0f, 1f);
-        s = 1.0f - s / 1.0f;
+        s = 1.0f - s;
         return s;
     }
 }

@@ -94,7 +94,7 @@ public static class PhysicsEffects
 			}
 		}
 		newListWithoutHurtBox.AddRange(playerHurtBoxes);
-		return newListWithoutHurtBox.ToArray();;
+		return newListWithoutHurtBox.ToArray();
 	}
 	
 	/// <summary>

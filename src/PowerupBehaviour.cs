@@ -37,9 +37,7 @@ public class PowerupBehaviour : MonoBehaviour {
 		
 		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
-		Vector3 animPos = powerupAnimation.transform.position;
-		animPos += transform.position;
-		powerupAnimation.transform.position = animPos;
+		powerupAnimation.transform.position += transform.position;
 		powerupAnimation.transform.parent =  transform;
 		
 		audioSource = GetComponent<AudioSource>();

@@ -40,9 +40,7 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 		
 		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation"));
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
-		Vector3 animPos = powerupAnimation.transform.position;
-		animPos += transform.position;
-		powerupAnimation.transform.position = animPos;
+		powerupAnimation.transform.position += transform.position;
 		
 		powerupAnimation.transform.parent = transform;
 		

@@ -11,26 +11,21 @@ public class RotatorSpecific : MonoBehaviour
 
     void FixedUpdate()
     {
-        Quaternion q = transform.localRotation;
-        Vector3 rot = q.eulerAngles;
-        float y = rot.y;
+        Vector3 rot = transform.localRotation.eulerAngles;
 
-        y += yRotationSpeed * Time.deltaTime;
-        rot.y = y;
+        rot.y += yRotationSpeed * Time.deltaTime;
 
         rot.z = Mathf.SmoothStep(zStart, zEnd, zLerp += zLerpSpeed * Time.deltaTime);
 
         if (zLerp >= 1.0f)
         {
-            zLerpSpeed *= -1.0f; ;
+            zLerpSpeed *= -1.0f;
         }
         else if (zLerp <= 0.0f)
         {
             zLerpSpeed *= -1.0f;
         }
 
-        q = Quaternion.Euler(rot);
-
-        transform.localRotation = q;
+        transform.localRotation = Quaternion.Euler(rot);
     }
 }

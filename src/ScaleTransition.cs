@@ -112,7 +112,7 @@ public class ScaleTransition : MonoBehaviour,ITransitions {
             {
                 transitionTimer -= Time.deltaTime;
 
-                Vector3 tempScale = new Vector3(originalScale.x, originalScale.y, originalScale.z);
+                Vector3 tempScale = originalScale;
 
                 float scaleMod = (transitionTimer / transitionDuration);
                 if (!hide)

@@ -133,9 +133,9 @@ public class StateRotator3D : MonoBehaviour
 	void ApplyRotation(float angle)
 	{
 		Vector3 v3 = transform.localRotation.eulerAngles;
-		v3.x = this.currentState.axis.x > 0f ? v3.x = angle : v3.x;
-		v3.y = this.currentState.axis.y > 0f ? v3.y = angle : v3.y;
-		v3.z = this.currentState.axis.z > 0f ? v3.z = angle : v3.z;
+		v3.x = this.currentState.axis.x > 0f ? angle : v3.x;
+		v3.y = this.currentState.axis.y > 0f ? angle : v3.y;
+		v3.z = this.currentState.axis.z > 0f ? angle : v3.z;
 		transform.localRotation = Quaternion.Euler(v3);
 	}
 }
