@@ -61,15 +61,15 @@ public class DistanceActivator : MonoBehaviour
         // Inspector values bypass the setters, so the squares are derived here once.
         _checkDistanceSqr = checkDistance * checkDistance;
         _checkTresholdSqr = (checkDistance + checkTreshold) * (checkDistance + checkTreshold) - _checkDistanceSqr;
-        MeasurekDistance();
+        MeasureDistance();
     }
 
     void Update()
     {
-        MeasurekDistance();
+        MeasureDistance();
     }
 
-    private void MeasurekDistance()
+    private void MeasureDistance()
     {
         // With target or center unset, nothing fires and the range state is kept.
         if (target != null && center != null)

@@ -45,13 +45,13 @@ public class ETimer : MonoBehaviour
             timerContainer = new GameObject("Timers");
         }
 
-        GameObject tempObj = new GameObject("Timer");
-        ETimer tempTimerEffect = tempObj.AddComponent<ETimer>();
-        tempObj.transform.parent = timerContainer.transform;
-        tempTimerEffect.delay = delaySec;
-        tempTimerEffect.isOneShot = isOneShot;
-        tempTimerEffect.eventHandlers += eventHandler;
-        return tempTimerEffect;
+        GameObject timerObject = new GameObject("Timer");
+        ETimer timer = timerObject.AddComponent<ETimer>();
+        timerObject.transform.parent = timerContainer.transform;
+        timer.delay = delaySec;
+        timer.isOneShot = isOneShot;
+        timer.eventHandlers += eventHandler;
+        return timer;
     }
 
     public static ETimer GetETimer(float delaySec, Action eventHandler)

@@ -15,16 +15,16 @@ public class EncryptionTester : MonoBehaviour
     [ContextMenu("Crypt")]
     public void DoCypting()
     {
-        string tempString = HammerSpaceEncryption.CryptString(testString);
+        string cryptedString = HammerSpaceEncryption.CryptString(testString);
 
         Debug.Log("start");
         Debug.Log(testString);
         Debug.Log("crypted");
-        Debug.Log(tempString);
+        Debug.Log(cryptedString);
 
 
         // EncryptString is the decoding direction.
-        string decryptedString = HammerSpaceEncryption.EncryptString(tempString);
+        string decryptedString = HammerSpaceEncryption.EncryptString(cryptedString);
 
         Debug.Log("encrypted");
         Debug.Log(decryptedString);

@@ -50,32 +50,32 @@ public static class GameObjectPool
             }
         }
 
-        PoolInfo _poo = new PoolInfo();
-        _poo.prefab = Resources.Load<GameObject>(prefabPath);
-        _poo.prefabPath = prefabPath;
-        _poo.startAmount = startAmount;
-        _poo.increaseAmount = increaseAmount;
-        _poo.isHardLimited = useHardLimit;
-        _poo.hardLimit = hardLimit;
-        _poo.folder = new GameObject(_poo.prefab.name + "Pool");
+        PoolInfo pool = new PoolInfo();
+        pool.prefab = Resources.Load<GameObject>(prefabPath);
+        pool.prefabPath = prefabPath;
+        pool.startAmount = startAmount;
+        pool.increaseAmount = increaseAmount;
+        pool.isHardLimited = useHardLimit;
+        pool.hardLimit = hardLimit;
+        pool.folder = new GameObject(pool.prefab.name + "Pool");
 
 
         if (folderParent == null)
         {
-            _poo.folder.transform.parent = root.transform;
+            pool.folder.transform.parent = root.transform;
         }
         else
         {
-            _poo.folder.transform.parent = folderParent;
+            pool.folder.transform.parent = folderParent;
         }
-        _poo.folder.transform.position = _poo.folder.transform.parent.position;
+        pool.folder.transform.position = pool.folder.transform.parent.position;
 
-        GOPool.Add(_poo);
-        _poo.poolID = GOPool.IndexOf(_poo);
+        GOPool.Add(pool);
+        pool.poolID = GOPool.IndexOf(pool);
 
 
-        AddMoreGameObjects(_poo, _poo.startAmount);
-        return new GameObjectPoolHandle(_poo);
+        AddMoreGameObjects(pool, pool.startAmount);
+        return new GameObjectPoolHandle(pool);
     }
     public static GameObjectPoolHandle SetUpPool(GameObject gameObject, int startAmount, int increaseAmount, bool useHardLimit, int hardLimit, Transform folderParent)
     {
@@ -94,31 +94,31 @@ public static class GameObjectPool
             }
         }
 
-        PoolInfo _poo = new PoolInfo();
-        _poo.prefab = gameObject;
-        _poo.startAmount = startAmount;
-        _poo.increaseAmount = increaseAmount;
-        _poo.isHardLimited = useHardLimit;
-        _poo.hardLimit = hardLimit;
-        _poo.folder = new GameObject(_poo.prefab.name + "Pool");
+        PoolInfo pool = new PoolInfo();
+        pool.prefab = gameObject;
+        pool.startAmount = startAmount;
+        pool.increaseAmount = increaseAmount;
+        pool.isHardLimited = useHardLimit;
+        pool.hardLimit = hardLimit;
+        pool.folder = new GameObject(pool.prefab.name + "Pool");
 
         if (folderParent == null)
         {
-            _poo.folder.transform.parent = root.transform;
+            pool.folder.transform.parent = root.transform;
         }
         else
         {
-            _poo.folder.transform.parent = folderParent;
+            pool.folder.transform.parent = folderParent;
         }
-        _poo.folder.transform.position = _poo.folder.transform.parent.position;
+        pool.folder.transform.position = pool.folder.transform.parent.position;
 
 
-        GOPool.Add(_poo);
-        _poo.poolID = GOPool.IndexOf(_poo);
+        GOPool.Add(pool);
+        pool.poolID = GOPool.IndexOf(pool);
 
 
-        AddMoreGameObjects(_poo, _poo.startAmount);
-        return new GameObjectPoolHandle(_poo);
+        AddMoreGameObjects(pool, pool.startAmount);
+        return new GameObjectPoolHandle(pool);
     }
 
     public static GameObjectPoolHandle SetUpPool(string prefabPath)

@@ -73,12 +73,12 @@ public class KeySpawner : MonoBehaviour {
 	}
 	
 	void SpawnKeyDelayed(){
-		EndSpwanAnimation(null, null);
+		EndSpawnAnimation(null, null);
 		if (spawningSound)
 			audioSource.PlayOneShot(spawningSound);
 	}
 	
-	void EndSpwanAnimation(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip) {
+	void EndSpawnAnimation(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip) {
 		isSpawning = false;
 		overlapAnimator.AnimationCompleted = null;	
 		

@@ -110,9 +110,9 @@ public class LoadingScreenBehaviour : MonoBehaviour
         while (t <= 1.0)
         {
             t += Time.deltaTime / lockTime;
-            float Angle = Mathf.SmoothStep(90, 0, t);
+            float angle = Mathf.SmoothStep(90, 0, t);
 
-            lockSprite.transform.rotation = Quaternion.Euler(0, 0, Angle);
+            lockSprite.transform.rotation = Quaternion.Euler(0, 0, angle);
             yield return null;
         }
 
@@ -147,9 +147,9 @@ public class LoadingScreenBehaviour : MonoBehaviour
         while (t <= 1.0)
         {
             t += Time.deltaTime / lockTime;
-            float Angle = Mathf.SmoothStep(0, -90, t);
+            float angle = Mathf.SmoothStep(0, -90, t);
 
-            lockSprite.transform.rotation = Quaternion.Euler(0, 0, Angle);
+            lockSprite.transform.rotation = Quaternion.Euler(0, 0, angle);
             yield return null;
         }        
         

@@ -31,23 +31,23 @@ public static class MooreNeighbor
         // The matrix is indexed [row, column], i.e. [y, x]. Any value >= 1 counts as solid.
         int height = matrix.GetLength(0);
         int width = matrix.GetLength(1);
-        // Despite its name, this holds whether the previous cell in the column was solid. It is
-        // reset at the top of each column, where the cell above is outside the grid.
-        bool wasEmpty = false;
+        // Whether the previous cell in the column was solid. It is reset at the top of each
+        // column, where the cell above is outside the grid.
+        bool wasSolid = false;
         if (matrix[0, 0] >= 1)
         {
-            wasEmpty = true;
+            wasSolid = true;
         }
         // Scans column by column, top to bottom. A trace starts only where a solid cell follows an
         // empty one, and only if that cell is not already on a traced border.
         for (int x = 0; x < width; x++)
         {
-            wasEmpty = false;
+            wasSolid = false;
             for (int y = 0; y < height; y++)
             {
                 if (matrix[y, x] >= 1)
                 {
-                    if ((!wasEmpty) && (!looked.Contains(new Vector2(x, y))))
+                    if ((!wasSolid) && (!looked.Contains(new Vector2(x, y))))
                     {
                         // The cell above is the empty backtrack pixel. At y = 0 it is (x, -1),
                         // which is outside the grid and still a valid neighbour offset.
@@ -58,11 +58,11 @@ public static class MooreNeighbor
                             result.Add(border);
                         }
                     }
-                    wasEmpty = true;
+                    wasSolid = true;
                 }
                 else
                 {
-                    wasEmpty = false;
+                    wasSolid = false;
                 }
             }
         }
@@ -74,31 +74,31 @@ public static class MooreNeighbor
     {
         //Find pixels
         List<int> border = new List<int>();
-        bool wasEmpty = false;
+        bool wasSolid = false;
         // Marks entry pixels grey in the passed array itself and returns that same array. Pixels
         // are read row-major, index = x + y * width.
         if (pixels[0] == solid)
         {
-            wasEmpty = true;
+            wasSolid = true;
         }
         for (int x = 0; x < imageWidth; x++)
         {
-            wasEmpty = false;
+            wasSolid = false;
             for (int y = 0; y < imageHeight; y++)
             {
                 int index = x + (y * imageWidth);
                 if (pixels[index] == solid)
                 {
-                    if ((!wasEmpty) && (!border.Contains(index)))
+                    if ((!wasSolid) && (!border.Contains(index)))
                     {
                         border.Add(index);
                         pixels[index] = Color.grey;
                     }
-                    wasEmpty = true;
+                    wasSolid = true;
                 }
                 else
                 {
-                    wasEmpty = false;
+                    wasSolid = false;
                 }
             }
         }
