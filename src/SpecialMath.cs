@@ -38,12 +38,12 @@ public static class SpecialMath
 
     public static float SolveAdjacent(float angle, float hypotenuse)
     {
-        return (Mathf.Cos(((Mathf.PI / 180) * angle)) * hypotenuse);
+        return (Mathf.Cos(Mathf.Deg2Rad * angle) * hypotenuse);
     }
 
     public static float SolveOpposite(float angle, float hypotenuse)
     {
-        return (Mathf.Sin(((Mathf.PI / 180) * angle)) * hypotenuse);
+        return (Mathf.Sin(Mathf.Deg2Rad * angle) * hypotenuse);
     }
 
     public static int WeightedRandom(float[] probabilities)
